@@ -20,7 +20,10 @@ public class Ball : MonoBehaviour {
     public AudioClip hitBr1;
 
     void Start() {
-        ResetVeloBall();
+        // A ball spawned on the paddle waits there (CheckRun false) until a tap launches it.
+        if (CheckRun) {
+            ResetVeloBall();
+        }
     }
 
     void FixedUpdate() {
