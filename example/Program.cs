@@ -12,14 +12,17 @@ static class Program {
 			GameManager.coin, GameManager.checkClass ? Map.instance.br.Count : GameManager.instance.brickOfMap.Count);
 	}
 
+	static string Velocity(GameObject ball) {
+		Vector2 v = ball.GetComponent<Rigidbody2D> ().velocity;
+		return v.x.ToString ("0.00") + ", " + v.y.ToString ("0.00");
+	}
+
 	static readonly HashSet<GameObject> caught = new HashSet<GameObject> ();
 
 	static void BreakAll(GameObject ball, GameObject[] bricks) {
 		foreach (var brick in bricks) {
-			while (brick != null && brick.GetComponent<Brick> ().lifeBr > 0 && brick.GetComponent<Brick> ().lifeBr < 5) {
-				Scenes.Hit (ball, brick);
-				Scenes.Run (0.1f);
-			}
+			Scenes.Break (ball, brick);
+			Scenes.Run (0.1f);
 			foreach (var item in Engine.Objects.Where (g => g.name.StartsWith ("Item") && caught.Add (g)).ToArray ()) {
 				Console.WriteLine ("  an item falls: " + item.name + ", caught by the paddle");
 				Scenes.Trigger (Bar.instance.gameObject, item);
@@ -46,10 +49,10 @@ static class Program {
 		var ball = Bar.instance.listGo [0];
 		Console.WriteLine ("Paddle steered to x " + Bar.instance.transform.position.x + ", ball rides at x " + ball.transform.position.x);
 		Scenes.Touch (1f, TouchPhase.Ended);
-		Console.WriteLine ("Tap: ball launched, velocity " + ball.GetComponent<Rigidbody2D> ().velocity.x.ToString ("0.00") + ", " + ball.GetComponent<Rigidbody2D> ().velocity.y.ToString ("0.00"));
+		Console.WriteLine ("Tap: ball launched, velocity " + Velocity (ball));
 		ball.transform.position = Bar.instance.transform.position + new Vector3 (0.3f, 0.2f);
 		Scenes.Hit (ball, Bar.instance.gameObject);
-		Console.WriteLine ("Bounce 0.3 right of centre: velocity " + ball.GetComponent<Rigidbody2D> ().velocity.x.ToString ("0.00") + ", " + ball.GetComponent<Rigidbody2D> ().velocity.y.ToString ("0.00"));
+		Console.WriteLine ("Bounce 0.3 right of centre: velocity " + Velocity (ball));
 		Scenes.Run (1);
 
 		if (round) {

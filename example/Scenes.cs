@@ -163,6 +163,11 @@ public static class Scenes {
 		ball.SendMessage ("OnCollisionEnter2D", new Collision2D (other));
 	}
 
+	/// <summary>Hits a breakable brick with the ball until it breaks.</summary>
+	public static void Break(GameObject ball, GameObject brick) {
+		while (brick != null && brick.GetComponent<Brick> ().lifeBr > 0 && brick.GetComponent<Brick> ().lifeBr < 5) Hit (ball, brick);
+	}
+
 	public static void Trigger(GameObject a, GameObject b) {
 		a.SendMessage ("OnTriggerEnter2D", b.GetComponent<Collider2D> ());
 		b.SendMessage ("OnTriggerEnter2D", a.GetComponent<Collider2D> ());

@@ -51,8 +51,7 @@ public class JobTests : GameTest {
 	[Fact]
 	public void LastBrickWinsAndNextGoesToTheShop() {
 		var bar = Play ();
-		foreach (var brick in GameManager.instance.brickOfMap.ToArray ())
-			while (brick.GetComponent<Brick> ().lifeBr > 0) Scenes.Hit (Ball, brick);
+		foreach (var brick in GameManager.instance.brickOfMap.ToArray ()) Scenes.Break (Ball, brick);
 		Scenes.Hit (Ball, Scenes.Find ("light") [0]);
 		Assert.Equal (1, GameManager.level);
 		Scenes.Hit (Ball, Scenes.Find ("gear") [0]);
@@ -95,8 +94,7 @@ public class JobTests : GameTest {
 		var bar = Play (true);
 		var map = Map.instance;
 		Assert.Equal (15, map.br.Count);
-		foreach (var brick in map.br.ToArray ())
-			while (brick != null && brick.GetComponent<Brick> ().lifeBr > 0) Scenes.Hit (Ball, brick);
+		foreach (var brick in map.br.ToArray ()) Scenes.Break (Ball, brick);
 		Scenes.Run (0.1f);
 		Assert.Equal (1, GameManager.round);
 		Assert.True (map == null);

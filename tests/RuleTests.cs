@@ -30,8 +30,7 @@ public class RuleTests : GameTest {
 	[Fact]
 	public void WinWaitsForEveryLightOnAndGearTurned() {
 		Play ();
-		foreach (var brick in GameManager.instance.brickOfMap.ToArray ())
-			while (brick.GetComponent<Brick> ().lifeBr > 0) Scenes.Hit (Ball, brick);
+		foreach (var brick in GameManager.instance.brickOfMap.ToArray ()) Scenes.Break (Ball, brick);
 		var light = Scenes.Find ("light") [0];
 		Scenes.Hit (Ball, light);
 		Scenes.Hit (Ball, light);
