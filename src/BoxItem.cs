@@ -29,6 +29,9 @@ public class BoxItem : MonoBehaviour {
 			if(GameManager.coin >= other.gameObject.GetComponent<DragItem>().price){
 				if (content != null) {
 					content.GetComponent<DragItem> ().onMove = true;
+					// The released item is refunded here, as it is no longer the slot's content when it exits.
+					GameManager.instance.SetCoin(content.GetComponent<DragItem>().price);
+					GameManager.total -= content.GetComponent<DragItem>().price;
 				}
 				content = other.gameObject;
 				GameManager.instance.arrItem [i] = int.Parse (other.tag);
@@ -41,16 +44,17 @@ public class BoxItem : MonoBehaviour {
 			}
 		}
 	}
+	// Only the item held in the slot empties it; a released or pushed-back item leaving changes nothing.
 	void OnTriggerExit2D(Collider2D other){
 		if(!GameManager.checkClass){
-			if(GameManager.coin >= other.gameObject.GetComponent<DragItem>().price){
+			if(other.gameObject == content){
 				GameManager.instance.arrItem [i] = Constant.inValid;
 				GameManager.instance.SetCoin(other.gameObject.GetComponent<DragItem>().price);
 				GameManager.total -= other.gameObject.GetComponent<DragItem>().price;
 				Home.instance.SetUpInfo();
 				content = null;
 			}
-		}else{
+		}else if(other.gameObject == content){
 			content = null;
 			GameManager.instance.arrItem [i] = Constant.inValid;
 		}

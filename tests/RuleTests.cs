@@ -121,12 +121,18 @@ public class RuleTests : GameTest {
 
 	[Fact]
 	public void ShopRefundsReturnsUnaffordableAndIsFreeInRoundMode() {
-		GameManager.coin = 120;
+		GameManager.coin = 160;
+		GameManager.level = 2;
 		Shop ();
 		var item = Scenes.Find ("3") [0];
+		var other = Scenes.Find ("4") [0];
 		Scenes.Drag (item, new Vector3 (-1, -2));
-		Scenes.Drag (item, new Vector3 (2, 0));
-		Assert.Equal (120, GameManager.coin);
+		Scenes.Drag (other, new Vector3 (-1, -2));
+		Assert.Equal (60, GameManager.coin);
+		Scenes.Find ("Item") [0].SendMessage ("OnTriggerExit2D", item.GetComponent<Collider2D> ());
+		Assert.Equal (4, GameManager.instance.arrItem [0]);
+		Scenes.Drag (other, new Vector3 (2, 0));
+		Assert.Equal (160, GameManager.coin);
 		Assert.Equal (Constant.inValid, GameManager.instance.arrItem [0]);
 		GameManager.coin = 40;
 		Scenes.Drag (item, new Vector3 (0, -2));
