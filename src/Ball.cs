@@ -28,6 +28,11 @@ public class Ball : MonoBehaviour {
 
     void FixedUpdate() {
         if (transform.position.y > 7) {
+            // An escaped ball leaves the paddle's list as one on the floor does.
+            Bar.instance.listGo.Remove(gameObject);
+            if (Bar.instance.listGo.Count == 0) {
+                Bar.instance.InstatieBall();
+            }
             Destroy(gameObject);
         }
         bool Tap = Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Ended;

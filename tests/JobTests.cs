@@ -77,7 +77,9 @@ public class JobTests : GameTest {
 		Assert.True (first == null);
 		Assert.Equal ("2", bar.Txtheart.text);
 		Assert.False (Ball.GetComponent<Ball> ().CheckRun);
-		Scenes.Hit (Ball, Scenes.Find ("Floor") [0]);
+		Ball.transform.position = new Vector3 (0, 8);
+		Scenes.Run (0.1f);
+		Assert.Equal ("1", bar.Txtheart.text);
 		Scenes.Hit (Ball, Scenes.Find ("Floor") [0]);
 		Assert.Equal ("Finish Level :1", bar.TxtLevel.text);
 		Assert.Equal ("Bonus Coin :0", bar.TxtCoin.text);
