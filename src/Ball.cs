@@ -58,10 +58,9 @@ public class Ball : MonoBehaviour {
     public void ResetVeloBall() {
         speed = 4;
         CheckRun = true;
-        // X and Y use two independent random angles, so the direction is not a unit vector;
-        // magnitude varies and can fall below speed, e.g. cos(0.25π)≈0.71 and sin(0.25π)≈0.71 give
-        // about 0.71·4·√2≈4, but cos(0.5π)=0 and sin(0.25π)≈0.71 give 2.8.
-        rig.velocity = new Vector2(Mathf.Cos(Random.Range(0.25f * Mathf.PI, 0.75f * Mathf.PI)), Mathf.Sin(Random.Range(0.25f * Mathf.PI, 0.75f * Mathf.PI))) * speed;
+        // One random angle between 45° and 135°, so the ball leaves upward at the set speed.
+        float angle = Random.Range(0.25f * Mathf.PI, 0.75f * Mathf.PI);
+        rig.velocity = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) * speed;
     }
 
     float hitFactor(Vector2 ballPos, Vector2 racketPos, float racketWidth) {
@@ -156,10 +155,11 @@ public class Ball : MonoBehaviour {
     }
 
     /// <summary>
-    /// Every power-up calls this first, so effects never stack; the pending Invoke from an earlier
-    /// power-up still fires after 5 seconds and can cut a newer one short.
+    /// Every power-up calls this first, so effects never stack, and an earlier power-up's pending
+    /// reset is cancelled so it cannot cut a newer one short.
     /// </summary>
     public void SpeedBall() {
+        CancelInvoke("SpeedBall");
         speed = 4;
         dameBall = 1;
         transform.localScale = new Vector3(1.2f, 1.2f, 0);

@@ -338,9 +338,9 @@ public class Bar : MonoBehaviour {
 		if (GameManager.checkClass) {
 			// Seconds are not zero-padded. For example, 75.4 s shows "Time 1:15" and 65 s shows
 			// "Time 1:5".
-			Txttime.text = "Time " + Mathf.Floor (_a / 60).ToString ("0") + ":" + (_a % 60).ToString ("0");
+			Txttime.text = "Time " + Mathf.Floor (_a / 60).ToString ("0") + ":" + Mathf.Floor (_a % 60).ToString ("0");
 		} else {
-			Txttime.text = "Time " + Mathf.Floor (_b / 60).ToString ("0") + ":" + (_b % 60).ToString ("0");
+			Txttime.text = "Time " + Mathf.Floor (_b / 60).ToString ("0") + ":" + Mathf.Floor (_b % 60).ToString ("0");
 		}
 
 		

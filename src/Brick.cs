@@ -37,8 +37,9 @@ public class Brick : MonoBehaviour {
 	}
 	//Bi tru
 	public void LossBr(int damage){
-		// Only life below 5 takes damage, so 1000-life bricks never break.
-		if (lifeBr < 5) {
+		// Only life from 1 to 4 takes damage, so 1000-life bricks never break and a broken brick,
+		// still there for 0.02 s, is not broken twice.
+		if (lifeBr < 5 && lifeBr > 0) {
 			lifeBr -= damage;
 			if (lifeBr < 1) {
 				// Rolled 0–100 before InstanItem is called.

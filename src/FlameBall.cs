@@ -18,12 +18,13 @@ public class FlameBall : MonoBehaviour
         }
         else
             colliderBall.isTrigger = false;
-        // Every contact queues another ResetBall five seconds later, and earlier ones still run.
+        // Every contact queues another ResetBall five seconds later; the first to run cancels the rest.
         Invoke("ResetBall", 5);
     }
 
     void ResetBall()
     {
+        CancelInvoke("ResetBall");
         colliderBall.isTrigger = false;
         // The parent needs a Ball whose StateBall has at least three entries.
         gameObject.transform.parent.gameObject.GetComponent<Ball>().StateBall[2].SetActive(false);

@@ -265,9 +265,17 @@ namespace UnityEngine {
 		internal bool started;
 		readonly List<Coroutine> coroutines = new List<Coroutine>();
 
+		readonly Dictionary<string, int> cancels = new Dictionary<string, int>();
+
 		public void Invoke(string methodName, float time) {
-			Engine.After(time, false, () => !destroyed, () => Call(methodName));
+			int n = Cancels(methodName);
+			Engine.After(time, false, () => !destroyed && Cancels(methodName) == n, () => Call(methodName));
 		}
+
+		/// <summary>Drops every pending Invoke of that method.</summary>
+		public void CancelInvoke(string methodName) { cancels[methodName] = Cancels(methodName) + 1; }
+
+		int Cancels(string methodName) { int n; cancels.TryGetValue(methodName, out n); return n; }
 
 		/// <summary>Runs to the first yield at once; WaitForSeconds counts scaled time.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine) {

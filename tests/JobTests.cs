@@ -104,7 +104,7 @@ public class JobTests : GameTest {
 		Bar._a = 12;
 		Scenes.Run (1.2f);
 		Assert.True (GameManager.instance.musicSource [2].isPlaying);
-		Assert.Equal ("Time 0:11", bar.Txttime.text);
+		Assert.Equal ("Time 0:10", bar.Txttime.text);
 		Scenes.Run (10);
 		Assert.Equal ("Finish Round :1", bar.TxtRound.text);
 		Assert.Equal (0, Time.timeScale);
