@@ -43,7 +43,7 @@ public class Bar : MonoBehaviour {
 	/// Elapsed seconds, counting up. It sets the stars in PopUpWin and is the clock shown in level
 	/// mode.
 	/// </summary>
-	public static float _b;						//timer
+	public static float timeElapsed;						//timer
 	/// <summary>
 	/// Starts at 4 because Start spawns the first ball through InstatieBall, which takes one heart,
 	/// so 3 show.
@@ -52,7 +52,7 @@ public class Bar : MonoBehaviour {
 	/// <summary>
 	/// Round-mode countdown in seconds. The round is lost once it reaches 1.
 	/// </summary>
-	public static float _a = 180f;			
+	public static float timeLeft = 180f;			
 	GameObject temp;							
 	bool playlose=true;
 	bool stopcallingme=true;
@@ -183,12 +183,12 @@ public class Bar : MonoBehaviour {
 		Time.timeScale = 0;
 		// Stars from elapsed time: under 50 s gives 3, under 60 s gives 2, anything else gives 1.
 		// For example, 55 s gives 2.
-		if (_b < 50) {
+		if (timeElapsed < 50) {
 			for (int i = 0; i < 3; i++) {
 				star [i].SendMessage ("SetTrue");
 			}
 			GameManager.instance.SetStar (3);
-		} else if (_b < 60) {
+		} else if (timeElapsed < 60) {
 			GameManager.instance.SetStar (2);
 			star [0].SendMessage ("SetTrue");
 			star [1].SendMessage ("SetTrue");
@@ -245,8 +245,8 @@ public class Bar : MonoBehaviour {
 		// Pop-ups leave timeScale at 0, so it must be restored before the next scene plays.
 		Time.timeScale = 1;
 		numHeart = 4;
-		_a = 180f;
-		_b = 0;
+		timeLeft = 180f;
+		timeElapsed = 0;
 		GameManager.numLightOn = 0;
 		GameManager.numGearOn = 0;
 		bonusCoin = 0;
@@ -320,16 +320,16 @@ public class Bar : MonoBehaviour {
 	//Update
 	void Update () {
 		pos = new Vector3 (transform.position.x, transform.position.y + 0.2f);
-		_a -= Time.deltaTime;
-		_b += Time.deltaTime;
+		timeLeft -= Time.deltaTime;
+		timeElapsed += Time.deltaTime;
 		// In the last 10 s of a round, the warning music starts once and the lose pop-up fires
 		// once. The flags are per-instance, so a reload re-arms them.
-		if (_a < 11f && GameManager.checkClass) {
+		if (timeLeft < 11f && GameManager.checkClass) {
 			if (playlose) {
 				GameManager.instance.PlaypMusic (2);
 				playlose = false;
 			}
-			if (_a <= 1f&&stopcallingme ) {				
+			if (timeLeft <= 1f&&stopcallingme ) {				
 				PopUpLose ();
 				stopcallingme = false;
 			}
@@ -338,9 +338,9 @@ public class Bar : MonoBehaviour {
 		if (GameManager.checkClass) {
 			// Seconds are not zero-padded. For example, 75.4 s shows "Time 1:15" and 65 s shows
 			// "Time 1:5".
-			Txttime.text = "Time " + Mathf.Floor (_a / 60).ToString ("0") + ":" + Mathf.Floor (_a % 60).ToString ("0");
+			Txttime.text = "Time " + Mathf.Floor (timeLeft / 60).ToString ("0") + ":" + Mathf.Floor (timeLeft % 60).ToString ("0");
 		} else {
-			Txttime.text = "Time " + Mathf.Floor (_b / 60).ToString ("0") + ":" + Mathf.Floor (_b % 60).ToString ("0");
+			Txttime.text = "Time " + Mathf.Floor (timeElapsed / 60).ToString ("0") + ":" + Mathf.Floor (timeElapsed % 60).ToString ("0");
 		}
 
 		
@@ -423,9 +423,9 @@ public class Bar : MonoBehaviour {
 			if (GameManager.checkClass) {
 				// A time pickup adds 12 s in round mode. In level mode it removes 10 s from
 				// elapsed time, which can raise the star count.
-				_a = _a + 12;
+				timeLeft = timeLeft + 12;
 			} else {
-				_b -= 10;
+				timeElapsed -= 10;
 			}
 		}
 		if (other.tag == "10") {

@@ -14,8 +14,8 @@ public abstract class GameTest {
 		GameManager.checkClass = false;
 		GameManager.is_efecOn = GameManager.is_muteOn = true;
 		Bar.numHeart = 4;
-		Bar._a = 180;
-		Bar._b = Bar.bonusCoin = 0;
+		Bar.timeLeft = 180;
+		Bar.timeElapsed = Bar.bonusCoin = 0;
 		Bar.checkNC = false;
 		Scenes.Register ();
 	}

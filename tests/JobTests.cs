@@ -101,7 +101,7 @@ public class JobTests : GameTest {
 		Assert.Equal (1, GameManager.round);
 		Assert.True (map == null);
 		Assert.Equal (15, Map.instance.br.Count);
-		Bar._a = 12;
+		Bar.timeLeft = 12;
 		Scenes.Run (1.2f);
 		Assert.True (GameManager.instance.musicSource [2].isPlaying);
 		Assert.Equal ("Time 0:10", bar.Txttime.text);
@@ -135,9 +135,9 @@ public class JobTests : GameTest {
 		Assert.Equal ("4", bar.Txtheart.text);
 		Catch (5);
 		Assert.True (bar.sheld.activeSelf);
-		float elapsed = Bar._b;
+		float elapsed = Bar.timeElapsed;
 		Catch (9);
-		Assert.Equal (elapsed - 10, Bar._b, 3);
+		Assert.Equal (elapsed - 10, Bar.timeElapsed, 3);
 		Catch (10);
 		Assert.Equal (1.5f, ball.transform.localScale.x, 3);
 		Catch (11);

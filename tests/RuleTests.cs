@@ -21,7 +21,7 @@ public class RuleTests : GameTest {
 	public void StarsByElapsedTimeAndTheBestIsKept(float seconds, int stars) {
 		var bar = Play ();
 		GameManager.instance.stars [1] = 2;
-		Bar._b = seconds;
+		Bar.timeElapsed = seconds;
 		bar.PopUpWin ();
 		Assert.Equal (stars, Stars ());
 		Assert.Equal (System.Math.Max (2, stars), GameManager.instance.stars [1]);
