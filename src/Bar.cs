@@ -53,7 +53,7 @@ public class Bar : MonoBehaviour {
 	/// Round-mode countdown in seconds. The round is lost once it reaches 1.
 	/// </summary>
 	public static float timeLeft = 180f;			
-	GameObject temp;							
+	GameObject newBall;							
 	bool playlose=true;
 	bool stopcallingme=true;
 	public static bool checkNC;					
@@ -71,17 +71,17 @@ public class Bar : MonoBehaviour {
 	public AudioClip buletMusic;				
 
 	Vector3 pos;								
-	int x;									
-	Coroutine c;			
+	int numBaner;									
+	Coroutine coroutineBullet;			
 
 	public void OnclickBaner(string par){
 		Application.OpenURL("market://details?id=" +par);
 	}
 	//ShowBaner
 	void ShowBaner(){
-		x++;
-		// x is incremented first, so the first call shows baner[0], the next baner[1], and so on.
-		if ( x%2==0) {
+		numBaner++;
+		// numBaner is incremented first, so the first call shows baner[0], the next baner[1], and so on.
+		if ( numBaner%2==0) {
 			baner[1].SetActive(true);
 			baner[0].SetActive(false);
 		}else {
@@ -376,9 +376,9 @@ public class Bar : MonoBehaviour {
 		numHeart--;
 		Txtheart.text=numHeart.ToString();
 		if (numHeart > 0){
-			temp=(GameObject)Instantiate (ball, pos, Quaternion.identity);
-			temp.GetComponent<Ball>().CheckRun=false;
-			listGo.Add(temp);
+			newBall=(GameObject)Instantiate (ball, pos, Quaternion.identity);
+			newBall.GetComponent<Ball>().CheckRun=false;
+			listGo.Add(newBall);
 		}
 		else {
 			PopUpLose ();
@@ -436,14 +436,14 @@ public class Bar : MonoBehaviour {
 
 		if (other.tag == "7") {
 			// Two extra balls are launched at once, 0.2 left and right of the spawn point.
-			temp = (GameObject)Instantiate (ball, new Vector3 (pos.x - 0.2f, pos.y), Quaternion.identity);
-			temp.GetComponent<Ball> ().CheckRun = true;
-			temp.SendMessage ("ResetVeloBall");
-			listGo.Add(temp);
-			temp = (GameObject)Instantiate (ball, new Vector3 (pos.x + 0.2f, pos.y), Quaternion.identity);
-			temp.GetComponent<Ball> ().CheckRun = true;
-			temp.SendMessage ("ResetVeloBall");
-			listGo.Add(temp);
+			newBall = (GameObject)Instantiate (ball, new Vector3 (pos.x - 0.2f, pos.y), Quaternion.identity);
+			newBall.GetComponent<Ball> ().CheckRun = true;
+			newBall.SendMessage ("ResetVeloBall");
+			listGo.Add(newBall);
+			newBall = (GameObject)Instantiate (ball, new Vector3 (pos.x + 0.2f, pos.y), Quaternion.identity);
+			newBall.GetComponent<Ball> ().CheckRun = true;
+			newBall.SendMessage ("ResetVeloBall");
+			listGo.Add(newBall);
 		}
 		if (other.tag == "11") {
 			foreach (GameObject go in listGo) {
@@ -453,7 +453,7 @@ public class Bar : MonoBehaviour {
 		if (other.tag == "13") {
 			gun.SetActive(true);
 			// Fires for 3 s: a volley every 0.4 s from 0 to 2.8 s, so 8 volleys or 16 bullets.
-			c=StartCoroutine(InstatieBullet());
+			coroutineBullet=StartCoroutine(InstatieBullet());
 			Invoke ("StopBullet",3);
 		}
 		GameManager.instance.PlaySingle (buff);
@@ -484,7 +484,7 @@ public class Bar : MonoBehaviour {
 	// StopinstatieBullet
 	void StopBullet(){
 		gun.SetActive (false);
-		// The coroutine restarts itself, so c holds only the latest run. StopAllCoroutines stops
+		// The coroutine restarts itself, so coroutineBullet holds only the latest run. StopAllCoroutines stops
 		// the whole chain.
 		StopAllCoroutines ();
 	}
@@ -517,7 +517,7 @@ public class Bar : MonoBehaviour {
 		}
 		yield return new WaitForSeconds(.4f);
 		// Reschedules itself instead of looping. StopBullet ends the chain.
-		c= StartCoroutine("InstatieBullet");
+		coroutineBullet= StartCoroutine("InstatieBullet");
 	}
 
 	
