@@ -131,15 +131,15 @@ public class Bar : MonoBehaviour {
 		GameManager.coin += temp;
 		GameManager.instance.PlaySingle (clickMusic);
 		// SetUpdate(true) lets the tween run while timeScale is 0 behind the lose screen.
-		Tween tween=earnCoin.transform.DOLocalMoveY (0, 1f).SetUpdate(true);
-		Tween tween1=lose.transform.DOLocalMoveY(1000,1f).SetUpdate(true);
+		earnCoin.transform.DOLocalMoveY (0, 1f).SetUpdate(true);
+		lose.transform.DOLocalMoveY(1000,1f).SetUpdate(true);
 		GameManager.instance.PlaySingle (popUpMusic);
 
 		// The final true makes the 3 s delay use unscaled time. Otherwise it would never fire
 		// while paused.
 		DOVirtual.DelayedCall (3, delegate {
-			tween=earnCoin.transform.DOLocalMoveY (1000,1f).SetUpdate(true);
-			tween1=lose.transform.DOLocalMoveY(0 ,1f).SetUpdate(true);
+			earnCoin.transform.DOLocalMoveY (1000,1f).SetUpdate(true);
+			lose.transform.DOLocalMoveY(0 ,1f).SetUpdate(true);
 		}, true);
 
 	}
@@ -155,7 +155,7 @@ public class Bar : MonoBehaviour {
 		pop.SetActive (false);
 		HideBaner ();
 		GameManager.instance.PlaySingle (clickMusic);
-		Tween tween=pause.transform.DOLocalMoveX (-750, 1f).SetUpdate(true);
+		pause.transform.DOLocalMoveX (-750, 1f).SetUpdate(true);
 		// Time resumes only after the 1 s slide-out, using unscaled time.
 		DOVirtual.DelayedCall (1, delegate {
 
@@ -167,7 +167,7 @@ public class Bar : MonoBehaviour {
 	void PopUpPause(){
 		pop.SetActive (true);
 		GameManager.instance.PlaySingle (clickMusic);
-		Tween tween=pause.transform.DOLocalMoveX (0, 1f).SetUpdate(true);
+		pause.transform.DOLocalMoveX (0, 1f).SetUpdate(true);
 		GameManager.instance.PlaySingle (popUpMusic);
 		// Set after the tween starts. SetUpdate(true) keeps the panel moving at timeScale 0.
 		Time.timeScale = 0;
@@ -178,7 +178,7 @@ public class Bar : MonoBehaviour {
 		pop.SetActive (true);
 		ShowBaner ();
 		ShowInter ();
-		Tween tween=win.transform.DOMoveY (0,1f).SetUpdate(true);
+		win.transform.DOMoveY (0,1f).SetUpdate(true);
 		GameManager.instance.PlaySingle (winMusic);
 		Time.timeScale = 0;
 		// Stars from elapsed time: under 50 s gives 3, under 60 s gives 2, anything else gives 1.
@@ -225,14 +225,14 @@ public class Bar : MonoBehaviour {
 		}
 		TxtCoin.text = "Bonus Coin :" + bonusCoin;
 		Time.timeScale = 0f;
-		Tween tween=lose.transform.DOMoveX (0,1f).SetUpdate(true);
+		lose.transform.DOMoveX (0,1f).SetUpdate(true);
 	} 
 	//Restry
 	public void OnClickRestry(){
 		pop.SetActive (false);
 		HideBaner ();
 		GameManager.instance.PlaySingle (clickMusic);
-		Tween tween=lose.transform.DOLocalMoveY (-1000,1f).SetUpdate(true);
+		lose.transform.DOLocalMoveY (-1000,1f).SetUpdate(true);
 		// Unscaled 1 s delay so the panel finishes sliding. The statics are then reset because
 		// they outlive the scene reload.
 		DOVirtual.DelayedCall (1, delegate {
@@ -376,7 +376,7 @@ public class Bar : MonoBehaviour {
 		numHeart--;
 		Txtheart.text=numHeart.ToString();
 		if (numHeart > 0){
-			newBall=(GameObject)Instantiate (ball, pos, Quaternion.identity);
+			newBall=Instantiate (ball, pos, Quaternion.identity);
 			newBall.GetComponent<Ball>().CheckRun=false;
 			listGo.Add(newBall);
 		}
@@ -436,11 +436,11 @@ public class Bar : MonoBehaviour {
 
 		if (other.tag == "7") {
 			// Two extra balls are launched at once, 0.2 left and right of the spawn point.
-			newBall = (GameObject)Instantiate (ball, new Vector3 (pos.x - 0.2f, pos.y), Quaternion.identity);
+			newBall = Instantiate (ball, new Vector3 (pos.x - 0.2f, pos.y), Quaternion.identity);
 			newBall.GetComponent<Ball> ().CheckRun = true;
 			newBall.SendMessage ("ResetVeloBall");
 			listGo.Add(newBall);
-			newBall = (GameObject)Instantiate (ball, new Vector3 (pos.x + 0.2f, pos.y), Quaternion.identity);
+			newBall = Instantiate (ball, new Vector3 (pos.x + 0.2f, pos.y), Quaternion.identity);
 			newBall.GetComponent<Ball> ().CheckRun = true;
 			newBall.SendMessage ("ResetVeloBall");
 			listGo.Add(newBall);

@@ -5,7 +5,6 @@ public class Brick : MonoBehaviour {
 	public Sprite[] sprBrick;
 	public Constant.TYPE_OF_BRICK type;
 	public static int numItem;
-	int x;
 	// Random
 	public void SetRandomBr(){
 		if (GameManager.level < 11) {
@@ -23,8 +22,7 @@ public class Brick : MonoBehaviour {
 	/// Enum names are Type_group_sprite_life. For example, Type_1_4_2 gives sprite 4 and life 2.
 	/// </summary>
 	void ChangeBr(){
-		string name1 = type.ToString ();
-		var str = name1.Split ('_');
+		var str = type.ToString ().Split ('_');
 		lifeBr = int.Parse (str [3]);
 		this.gameObject.GetComponent<SpriteRenderer> ().sprite = sprBrick [int.Parse (str [2])];
 	}
@@ -65,8 +63,7 @@ public class Brick : MonoBehaviour {
 	}
 
 	public void UpdateSprite(){
-		string name1 = type.ToString ();
-		var str = name1.Split ('_');
+		var str = type.ToString ().Split ('_');
 		this.gameObject.GetComponent<SpriteRenderer> ().sprite = sprBrick [int.Parse (str [2])];
 	}
 }

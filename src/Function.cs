@@ -10,8 +10,7 @@ public class Function
         string retVal = null;
         // FileName is a path under a Resources folder, without extension.
         TextAsset TxtRsrc = (TextAsset)Resources.Load(FileName, typeof(TextAsset));
-        StringReader TxtStrmRdr = null;
-        TxtStrmRdr = new StringReader(TxtRsrc.text);
+        StringReader TxtStrmRdr = new StringReader(TxtRsrc.text);
         if (TxtStrmRdr == null) Debug.Log("not found or not readable");
         else retVal = TxtStrmRdr.ReadToEnd();
         return retVal;
