@@ -16,7 +16,7 @@ public class Function
         return retVal;
     }
 
-    public static List<BrickOfMap> GetListEnemyFromMap(string mapPath)
+    public static List<BrickOfMap> GetListBrickFromMap(string mapPath)
     {
         string json = LoadFileFromResource(mapPath);
         // The file must hold a JSON array of BrickOfMap objects.

@@ -83,7 +83,7 @@ public class GameManager : MonoBehaviour {
 		brickOfMap.Clear ();
 		numLight = 0;
 		numGear = 0;
-		foreach (BrickOfMap b in Function.GetListEnemyFromMap (lv)) {
+		foreach (BrickOfMap b in Function.GetListBrickFromMap (lv)) {
 			if (b.type == Constant.TYPE_OF_BRICK.Type_5) {
 				Instantiate (gear, b.position, Quaternion.identity);
 				numGear++;

@@ -6,7 +6,7 @@ using Xunit;
 public class RuleTests : GameTest {
 	[Fact]
 	public void LevelMapIsReadWithTypesAndPositions() {
-		var bricks = Function.GetListEnemyFromMap ("1");
+		var bricks = Function.GetListBrickFromMap ("1");
 		Assert.Equal (8, bricks.Count);
 		Assert.Equal (Constant.TYPE_OF_BRICK.Type_0_2_1, bricks [0].type);
 		Assert.Equal (-1.4f, bricks [0].position.x);
