@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job of ../shared/JOBS.md, in its order.</summary>
-public class JobTests : GameTest {
+/// <summary>One test for each part of play, in the order a player meets them.</summary>
+public class PlayTests : GameTest {
 	[Fact]
 	public void LevelMapPlacedBallWaitsTapLaunchesClockCounts() {
 		var bar = Play ();
