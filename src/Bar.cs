@@ -308,7 +308,7 @@ public class Bar : MonoBehaviour {
 		if (GameManager.checkClass) {
 			GameManager.instance.InitMap ();
 		} else {
-			GameManager.instance.TestInnit (GameManager.level.ToString ());
+			GameManager.instance.InitLevel (GameManager.level.ToString ());
 		}
 		// Ball spawn point, 0.2 above the paddle. It is recomputed every frame in Update.
 		pos = new Vector3 (transform.position.x, transform.position.y + 0.2f);

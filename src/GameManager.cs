@@ -79,7 +79,7 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 	// Places the level's map: Type_5 gear, Type_6 light, Type_7 bomb, any other type a brick.
-	public void TestInnit(string lv){
+	public void InitLevel(string lv){
 		brickOfMap.Clear ();
 		numLight = 0;
 		numGear = 0;
