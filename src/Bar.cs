@@ -484,8 +484,8 @@ public class Bar : MonoBehaviour {
 	// StopinstatieBullet
 	void StopBullet(){
 		gun.SetActive (false);
-		// The coroutine restarts itself, so coroutineBullet holds only the latest run. StopAllCoroutines stops
-		// the whole chain.
+		// The coroutine restarts itself, so coroutineBullet holds only the latest run.
+		// StopAllCoroutines stops the whole chain.
 		StopAllCoroutines ();
 	}
 	// PhongTo
